@@ -56,7 +56,7 @@ public class GameTests {
 		play("space");
 		shootGuests(1);
 		play("150");
-		play("space");
+		play("space 3");
 	}
 
 	[Fact]
@@ -150,7 +150,7 @@ public class GameTests {
 
 	[Fact]
 	public void aKillEndsRoundOneAndTheNextRoundsFollow() {
-		start("space\nd 10");
+		start("space\ns 40");
 		GameController game = find<GameController>();
 		Bystander dead = shootGuests(1)[0];
 		Assert.False(dead.alive);
@@ -158,6 +158,7 @@ public class GameTests {
 		Assert.Equal(Vector2.zero, dead.rigidbody2D.velocity);
 		List<Bystander> fleeing = all<Bystander>().Where(b => b.alive).ToList();
 		Assert.All(fleeing, b => Assert.True(b.rigidbody2D.velocity.magnitude > 0 && b.rigidbody2D.velocity.y <= 0));
+		Assert.Contains(fleeing, b => b.transform.position.y > find<Avatar>().transform.position.y);
 		Assert.Same(game.crowdScreaming, game.backgroundAudio.clip);
 		Assert.Equal(0.22f, game.backgroundAudio.time);
 		Assert.False(game.backgroundAudio.loop);
@@ -185,6 +186,7 @@ public class GameTests {
 	public void roundThreeFiresEveryFrameAndEndsWhenEveryGuestIsDead() {
 		startRoundThree();
 		GameController game = find<GameController>();
+		Assert.Empty(all<EnergyBall>());
 		play("space 3");
 		Assert.Equal(4, all<EnergyBall>().Count);
 		Bystander dead = shootGuests(1)[0];
