@@ -108,9 +108,7 @@ public class Bystander : MonoBehaviour {
 			if(spriteRenderer == null) {
 				spriteRenderer = renderer as SpriteRenderer;
 			}
-			// The upper bound of Random.Range with ints is exclusive, so the last blood sprite is
-			// never picked.
-			spriteRenderer.sprite = bloodSprites[Random.Range(0, bloodSprites.Count - 1)];
+			spriteRenderer.sprite = bloodSprites[Random.Range(0, bloodSprites.Count)];
 			transform.localEulerAngles = new Vector3(0f , 0f, Random.Range(0f, 360f));
 			bloodStartTime = Time.time;
 			fleeing = false;

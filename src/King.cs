@@ -54,14 +54,12 @@ public class King : MonoBehaviour {
 		}
 		if(jumping) {
 			jumpTimePassed += Time.deltaTime;
-			// Rises for the first half of jumpDuration; the fall uses half of that time again as
-			// the span, so it ends at the normal position at 0.75 of jumpDuration and Lerp holds
-			// it there.
+			// Rises for the first half of jumpDuration and falls back in the second half.
 			if (jumpTimePassed <= jumpDuration / 2) {
 				transform.position = Vector3.Lerp(normalPosition, jumpPosition, jumpTimePassed / (jumpDuration / 2));
 
 			} else {
-				transform.position = Vector3.Lerp(jumpPosition, normalPosition, (jumpTimePassed - (jumpDuration / 2)) / ((jumpDuration - jumpDuration / 2) /2));
+				transform.position = Vector3.Lerp(jumpPosition, normalPosition, (jumpTimePassed - (jumpDuration / 2)) / (jumpDuration - jumpDuration / 2));
 			}
 			if(jumpTimePassed > jumpDuration) {
 				jumping = false;
@@ -70,9 +68,7 @@ public class King : MonoBehaviour {
 	}
 
 	void updateMessage() {
-		// The exclusive upper bound leaves out the last entry, the empty string, so it is never
-		// shown.
-		speechBubble.text = kingTexts[Random.Range(0, kingTexts.Count - 1)];
+		speechBubble.text = kingTexts[Random.Range(0, kingTexts.Count)];
 		displayMessageTimePassed = 0;
 	}
 

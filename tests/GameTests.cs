@@ -280,4 +280,34 @@ public class GameTests {
 		play("15");
 		Assert.Equal("zombie 0", renderer.sprite.name);
 	}
+
+	[Fact]
+	public void theKingFallsBackInTheSecondHalfOfTheJump() {
+		start("");
+		King king = find<King>();
+		king.jumpThreshold = 1;
+		play("1");
+		king.jumpThreshold = 0;
+		play("7");
+		Assert.Equal(0.77f, king.transform.position.y, 3);
+		play("5");
+		Assert.Equal(0.75f, king.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void everyBloodSpriteAndEveryKingLineCanCome() {
+		start("");
+		find<BystanderManager>().numberOfSmallBystanders = 30;
+		play("space");
+		List<Bystander> dead = shootGuests(30);
+		Assert.Equal(3, dead.Select(b => b.GetComponent<SpriteRenderer>().sprite).Distinct().Count());
+		King king = find<King>();
+		HashSet<string> lines = new HashSet<string>();
+		for(int i = 0; i < 200; i++) {
+			typeof(King).GetMethod("updateMessage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(king, null);
+			lines.Add(king.speechBubble.text);
+		}
+		Assert.Equal(11, lines.Count);
+		Assert.Contains(string.Empty, lines);
+	}
 }
