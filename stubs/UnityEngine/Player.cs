@@ -52,7 +52,7 @@ namespace UnityEngine {
 				Input.mousePosition = new Vector3(x, y, 0);
 				return true;
 			}
-			int frames = 1;
+			int frames;
 			int keyWords = words.Length;
 			if(keyWords > 0 && int.TryParse(words[keyWords - 1], out frames)) {
 				keyWords--;
