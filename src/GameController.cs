@@ -42,13 +42,14 @@ public class GameController : MonoBehaviour {
 	public GameObject king;
 
 	/// <summary>
-	/// Static, so it is not put back to true by reloading the scene.
+	/// Static, so it is not put back to true by reloading the scene; Start does that.
 	/// </summary>
 	public static bool immobilePlayer = true;
 
 
 	// Use this for initialization
 	void Start () {
+		immobilePlayer = true;
 		audioSource.clip = firstSong;
 		audioSource.Play();
 	}

@@ -15,8 +15,6 @@ public class GameTests {
 
 	void start(string commands, params string[] args) {
 		Random.seed = 7;
-		// A new process starts with the static as the script declares it.
-		GameController.immobilePlayer = true;
 		System.Console.SetIn(new StringReader(commands));
 		StringWriter writer = new StringWriter();
 		System.Console.SetOut(writer);
@@ -226,6 +224,8 @@ public class GameTests {
 		Assert.Contains("GUI Button \"Space or Ctrl to start\"", Player.screen());
 		Assert.Empty(all<Bystander>());
 		Assert.Single(all<King>());
+		play("d 10");
+		Assert.Equal(new Vector3(0, 0.3f, 0), find<Avatar>().transform.position);
 	}
 
 	[Fact]
