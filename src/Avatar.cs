@@ -60,20 +60,17 @@ public class Avatar : MonoBehaviour {
 		// Movement is blocked only in the direction that would leave the fixed box of x from -1.25
 		// to 1.25 and y from -0.84 to 0.54, so the player can always step back inside.
 		if(newYSpeed > 0) {
-			Vector3 pos = transform.position;
-			if(pos.y > 0.54) {
+			if(transform.position.y > 0.54) {
 				newYSpeed = 0;
 			}
 		}
 		if(newYSpeed < 0) {
-			Vector3 pos = transform.position;
-			if(pos.y < -0.84) {
+			if(transform.position.y < -0.84) {
 				newYSpeed = 0;
 			}
 		}
 		if(newXSpeed > 0) {
-			Vector3 pos = transform.position;
-			if(pos.x > 1.25) {
+			if(transform.position.x > 1.25) {
 				newXSpeed = 0;
 			}
 		}
