@@ -58,9 +58,9 @@ public class Bystander : MonoBehaviour {
 		}
 		// Each physics step a standing bystander starts walking with chance changeSpeedThreshold
 		// and a walking one stops with chance stopSpeedThreshold.
-		float speed = rigidbody2D.velocity.magnitude;
-		if((speed == 0 && Random.Range(0f, 1f) < changeSpeedThreshold) || 
-			(speed != 0 && Random.Range(0f, 1f) < stopSpeedThreshold)) {
+		float currentSpeed = rigidbody2D.velocity.magnitude;
+		if((currentSpeed == 0 && Random.Range(0f, 1f) < changeSpeedThreshold) || 
+			(currentSpeed != 0 && Random.Range(0f, 1f) < stopSpeedThreshold)) {
 			changeMovementSpeed();
 		}
 	}
@@ -118,7 +118,7 @@ public class Bystander : MonoBehaviour {
 
 	internal void flee ()
 	{
-		fleeing = true;;
+		fleeing = true;
 		// Runs away from the avatar but never upward; the y part is kept only when it is zero or
 		// downward.
 		Vector2 direction = transform.position - avatar.transform.position;
