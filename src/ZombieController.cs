@@ -15,12 +15,10 @@ public class ZombieController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		Vector3 position = transform.position;
-		Vector3 velocity;
 		if (Input.GetButton ("Fire1")) {
-			velocity = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 			// While Fire1 is held, the direction points from the current position to the cursor in
 			// world space, flattened to the XY plane.
-			moveDirection = velocity - position;
+			moveDirection = Camera.main.ScreenToWorldPoint (Input.mousePosition) - position;
 			moveDirection.z = 0f;
 			moveDirection.Normalize ();
 		}
