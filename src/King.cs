@@ -59,7 +59,7 @@ public class King : MonoBehaviour {
 				transform.position = Vector3.Lerp(normalPosition, jumpPosition, jumpTimePassed / (jumpDuration / 2));
 
 			} else {
-				transform.position = Vector3.Lerp(jumpPosition, normalPosition, (jumpTimePassed - (jumpDuration / 2)) / (jumpDuration - jumpDuration / 2));
+				transform.position = Vector3.Lerp(jumpPosition, normalPosition, (jumpTimePassed - (jumpDuration / 2)) / (jumpDuration / 2));
 			}
 			if(jumpTimePassed > jumpDuration) {
 				jumping = false;
