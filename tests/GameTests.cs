@@ -7,8 +7,8 @@ using System.Linq;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md, each starting its level through Levels.Main as the program does and
-/// playing typed commands, then the rules those jobs rest on.
+/// One test for each thing the player does, each starting its level through Levels.Main as the program does
+/// and playing typed commands, then the rules those rest on.
 /// </summary>
 public class GameTests {
 	string output;
